@@ -102,7 +102,7 @@ public class ScenarioManager : MonoBehaviour, IDataPersistence
     {
         // From the start menu only the menu is shown again; from any other state ReturnToMainMenu
         // runs the full fade and stops the running scenario.
-        if (GameManager.instance.currentGameState == GameState.StartMenu)
+        if (GameManager.instance.currentGameState == GameState.MainMenu)
         {
             MainMenuManager.instance.ShowMainMenu();
         }

@@ -189,7 +189,7 @@ public class SettingsManager : MonoBehaviour, IDataPersistence
     {
         correspondingSubmenu.gameObject.SetActive(false);
         Debug.Log("current Game state: " + GameManager.instance.currentGameState);
-        if(GameManager.instance.currentGameState == GameState.inFrontPageMenu)
+        if(GameManager.instance.currentGameState == GameState.MainMenu)
         {
             Debug.Log("open main menu");
             MainMenuManager.instance.OpenSubmenu();
