@@ -65,6 +65,12 @@ namespace UnityEngine.Events
                 }
                 object[] arguments = call.arguments.Length > 0 ? call.arguments : eventArguments;
                 MethodInfo method = FindMethod(call.target.GetType(), call.methodName, arguments.Length);
+                if (method == null && call.arguments.Length == 0)
+                {
+                    // A listener without parameters ignores the event's value.
+                    arguments = call.arguments;
+                    method = FindMethod(call.target.GetType(), call.methodName, 0);
+                }
                 if (method == null)
                 {
                     Debug.LogError("No method " + call.methodName + " on " + call.target);
