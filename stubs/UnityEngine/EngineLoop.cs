@@ -52,6 +52,8 @@ namespace UnityEngine
             Application.isQuitRequested = false;
             Cursor.lockState = CursorLockMode.None;
             Random.InitState(0);
+            Debug.exceptionCount = 0;
+            Debug.errorCount = 0;
         }
 
         public static void MakePrefab(GameObject root)
