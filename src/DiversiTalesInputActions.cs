@@ -10,10 +10,31 @@ public class DiversiTalesInputActions
     public PauseActions Pause { get; } = new PauseActions();
     public DialogActions Dialog { get; } = new DialogActions();
 
-    public class UIActions
+    /// <summary>
+    /// One action map, switched on and off as a whole.
+    /// </summary>
+    public abstract class ActionMap
     {
-        private readonly InputActionMap map = new InputActionMap("UI");
+        protected readonly InputActionMap map;
 
+        protected ActionMap(string name)
+        {
+            map = new InputActionMap(name);
+        }
+
+        public void Enable()
+        {
+            map.Enable();
+        }
+
+        public void Disable()
+        {
+            map.Disable();
+        }
+    }
+
+    public class UIActions : ActionMap
+    {
         public InputAction Up { get; }
         public InputAction Right { get; }
         public InputAction Down { get; }
@@ -21,7 +42,7 @@ public class DiversiTalesInputActions
         public InputAction Submit { get; }
         public InputAction Escape { get; }
 
-        public UIActions()
+        public UIActions() : base("UI")
         {
             Up = map.AddAction("Up", binding: "<Keyboard>/upArrow");
             Up.AddBinding("<Keyboard>/w");
@@ -34,55 +55,25 @@ public class DiversiTalesInputActions
             Submit = map.AddAction("Submit", binding: "<Keyboard>/enter");
             Escape = map.AddAction("Escape", binding: "<Keyboard>/escape");
         }
+    }
 
-        public void Enable()
+    public class PauseActions : ActionMap
+    {
+        public PauseActions() : base("Pause")
         {
-            map.Enable();
-        }
-
-        public void Disable()
-        {
-            map.Disable();
         }
     }
 
-    public class PauseActions
+    public class DialogActions : ActionMap
     {
-        private readonly InputActionMap map = new InputActionMap("Pause");
-
-        public void Enable()
-        {
-            map.Enable();
-        }
-
-        public void Disable()
-        {
-            map.Disable();
-        }
-    }
-
-    public class DialogActions
-    {
-        private readonly InputActionMap map = new InputActionMap("Dialog");
-
         public InputAction DialogConfirm { get; }
         public InputAction DialogConfirmMouse { get; }
 
-        public DialogActions()
+        public DialogActions() : base("Dialog")
         {
             DialogConfirm = map.AddAction("DialogConfirm", binding: "<Keyboard>/space");
             DialogConfirm.AddBinding("<Keyboard>/enter");
             DialogConfirmMouse = map.AddAction("DialogConfirmMouse", binding: "<Mouse>/leftButton");
-        }
-
-        public void Enable()
-        {
-            map.Enable();
-        }
-
-        public void Disable()
-        {
-            map.Disable();
         }
     }
 }
