@@ -92,9 +92,8 @@ public class InfoScreenManager : MonoBehaviour
 
     public void InitializeScenarios()
     {
-        // Includes inactive children? No: GetComponentsInChildren skips inactive objects, so
-        // hidden buttons are not tracked.
-        scenarioInfoButtons = scenarioPanel.GetComponentsInChildren<ScenarioInfo>().ToList();
+        // Includes inactive children, because the info screen is hidden while the game loads.
+        scenarioInfoButtons = scenarioPanel.GetComponentsInChildren<ScenarioInfo>(true).ToList();
         foreach (ScenarioInfo _scenarioInfo in scenarioInfoButtons)
         {
             _scenarioInfo.InitializeScenarioInfo();

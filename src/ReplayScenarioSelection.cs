@@ -150,7 +150,7 @@ public class ReplayScenarioSelection : MonoBehaviour
     /// </summary>
     public void SetUpButtonNavigation()
     {
-        List<ReplayScenarioButton> generatedScenariosList = replayScenarioSelectionPanel.GetComponentsInChildren<ReplayScenarioButton>().ToList();
+        List<ReplayScenarioButton> generatedScenariosList = replayScenarioSelectionPanel.GetComponentsInChildren<ReplayScenarioButton>(true).ToList();
         for(int i = 0; i < generatedScenariosList.Count; i++)
         {
             Debug.Log("initalized scenario: " + generatedScenariosList[i]);

@@ -121,6 +121,8 @@ public class ResponseHandler : MonoBehaviour
     
     public void HideResponseBox()
     {
+        // Stopped with the box, so a list left through the pause menu is not answered later.
+        dialogTimer.StopTimer();
         NavigationManager.instance.ResetSelectedButton();
         responseBox.gameObject.SetActive(false);
     }

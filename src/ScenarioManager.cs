@@ -155,6 +155,8 @@ public class ScenarioManager : MonoBehaviour, IDataPersistence
 
         scenarioSelectionModeGO.SetActive(true);
         scenarioSelectionSubmenu.OpenSubmenu();
+        // Also shown after the outro, in the video call, where Escape was bound to pause.
+        InputManager.Instance.SetEscapeInMainAndPauseMenu();
     }
 
     public void ShowSubjectSelection()
@@ -236,6 +238,8 @@ public class ScenarioManager : MonoBehaviour, IDataPersistence
         
 
         NavigationManager.instance.ResetSelectedButton();
+        // Escape pauses again, also for a scenario started from the selection after the outro.
+        InputManager.Instance.SetEscapeInDialog();
 
         InputManager.Instance.inputActions.Dialog.Enable();
         InputManager.Instance.inputActions.UI.Enable();

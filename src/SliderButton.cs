@@ -23,29 +23,30 @@ public class SliderButton : BaseButtonLogic
     {
         if (this.gameObject.activeSelf == true)
         {
-            // The rate is 0.1 slider units per second, so at 60 fps each frame moves about 0.0017.
-            // A step that would pass minValue sets it to minValue instead.
+            // The rate is 0.1 slider units per second of real time, so it also moves in the pause
+            // menu where time stops; at 60 fps each frame moves about 0.0017. A step that would pass
+            // minValue sets it to minValue instead.
             if (decreaseSliderValue == true)
             {
-                if ((slider.value - (0.1f * Time.deltaTime)) < slider.minValue)
+                if ((slider.value - (0.1f * Time.unscaledDeltaTime)) < slider.minValue)
                 {
                     slider.value = slider.minValue;
                 }
                 else
                 {
-                    slider.value -= 0.1f * Time.deltaTime;
+                    slider.value -= 0.1f * Time.unscaledDeltaTime;
                 }
             }
             // If both directions are held, both branches run in the same frame and roughly cancel
             // out.
             if (increaseSliderValue == true)
             {
-                if (slider.value + (0.1f * Time.deltaTime) > slider.maxValue)
+                if (slider.value + (0.1f * Time.unscaledDeltaTime) > slider.maxValue)
                 {
                     slider.value = slider.maxValue;
                     return;
                 }
-                slider.value += 0.1f * Time.deltaTime;
+                slider.value += 0.1f * Time.unscaledDeltaTime;
             }
             // for some reason, checking for left and right input in the base button game script doesnt work, so we put it here to ensure that unnecessary polling doesnt happen
 

@@ -13,12 +13,14 @@ public class GameDriver
     public readonly GameScene Scene;
     public readonly string DataPath;
 
-    public GameDriver(string dataPath = null)
+    /// <param name="beforeLoad">Runs on the built scene before it loads (before any Awake).</param>
+    public GameDriver(string dataPath = null, Action<GameScene> beforeLoad = null)
     {
         DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
         EngineLoop.Reset();
         Program.SetUpDevices(DataPath, Program.DefaultScreenModes);
         Scene = SceneBuilder.Build();
+        beforeLoad?.Invoke(Scene);
         EngineLoop.LoadScene();
         EngineLoop.RunFor(0.1f);
     }

@@ -31,9 +31,19 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; private set; }
         public InputActionMap actionMap { get; internal set; }
 
-        public event Action<CallbackContext> started;
-        public event Action<CallbackContext> performed;
-        public event Action<CallbackContext> canceled;
+        // As in the package, adding a handler that is already there does nothing.
+        private Action<CallbackContext> onStarted;
+        private Action<CallbackContext> onPerformed;
+        private Action<CallbackContext> onCanceled;
+
+        public event Action<CallbackContext> started { add { onStarted = AddOnce(onStarted, value); } remove { onStarted -= value; } }
+        public event Action<CallbackContext> performed { add { onPerformed = AddOnce(onPerformed, value); } remove { onPerformed -= value; } }
+        public event Action<CallbackContext> canceled { add { onCanceled = AddOnce(onCanceled, value); } remove { onCanceled -= value; } }
+
+        private static Action<CallbackContext> AddOnce(Action<CallbackContext> handlers, Action<CallbackContext> handler)
+        {
+            return handlers != null && handlers.GetInvocationList().Contains(handler) ? handlers : handlers + handler;
+        }
 
         public InputAction(string name = null, InputActionType type = InputActionType.Button, string binding = null)
         {
@@ -64,8 +74,8 @@ namespace UnityEngine.InputSystem
             pressCount++;
             if (pressCount == 1)
             {
-                Raise(started);
-                Raise(performed);
+                Raise(onStarted);
+                Raise(onPerformed);
             }
         }
 
@@ -78,7 +88,7 @@ namespace UnityEngine.InputSystem
             pressCount--;
             if (pressCount == 0 && enabled)
             {
-                Raise(canceled);
+                Raise(onCanceled);
             }
         }
 
@@ -87,7 +97,7 @@ namespace UnityEngine.InputSystem
             if (pressCount > 0)
             {
                 pressCount = 0;
-                Raise(canceled);
+                Raise(onCanceled);
             }
         }
 
