@@ -160,7 +160,11 @@ namespace UnityEngine
             return JsonSerializer.Deserialize(json, type, compact);
         }
 
-        internal static bool IsSerialized(FieldInfo field)
+        /// <summary>
+        /// Whether the engine serializes this field: public or [SerializeField], not static,
+        /// readonly or [NonSerialized] (stand-in, shared with the host's scene builder).
+        /// </summary>
+        public static bool IsSerialized(FieldInfo field)
         {
             return !field.IsStatic && !field.IsInitOnly && !field.IsNotSerialized
                 && (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null);
