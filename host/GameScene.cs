@@ -95,10 +95,6 @@ public class GameScene
     public SliderButton MusicVolumeButton;
     public SliderButton SfxVolumeButton;
     public Button ReplayModeButton;
-    public Button PauseButtonCall;
-    public Button PauseButtonClassroom;
-    public PauseButtonController PauseControllerCall;
-    public PauseButtonController PauseControllerClassroom;
     public ReplayScenarioButton ReplayButtonPrefab;
 
     /// <summary>

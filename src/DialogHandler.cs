@@ -459,19 +459,29 @@ public class DialogHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Reshows the current line at once in the new language. The text is not stripped even when
-    /// highlights are off, and an unknown speaker throws from the indexer.
+    /// Reshows the current line at once in the new language, stripped of colour tags when
+    /// highlights are off. An unknown speaker throws from the indexer.
     /// </summary>
     public void OnLocaleChanged(Locale newLocale)
     {
         if (currentDialog != null && currentNode != null)
         {
-            textLabel.GetComponent<TextScroller>().RevealTextImmediately(LocalizationSettings.StringDatabase.GetLocalizedString("Dialogs", currentDialog.dialogTitle + "." + currentNode.id));
+            string localizedLine = LocalizationSettings.StringDatabase.GetLocalizedString("Dialogs", currentDialog.dialogTitle + "." + currentNode.id);
+            if (!SettingsManager.instance.settingsOverview.showTextHighlights)
+            {
+                hiddenDialogText.text = localizedLine;
+                localizedLine = GetTextWithoutColors(hiddenDialogText);
+            }
+            textLabel.GetComponent<TextScroller>().RevealTextImmediately(localizedLine);
         }
 
         if (speaker != null && speaker != "" && dialogAssetHandler.npcDictionary[speaker] != null)
         {
             speakerLabel.text = "<color=#" + dialogAssetHandler.npcDictionary[speaker].colorCode + ">" + LocalizationSettings.StringDatabase.GetLocalizedString(dialogAssetHandler.npcDictionary[speaker].speakerLocalized.TableReference, dialogAssetHandler.npcDictionary[speaker].speakerLocalized.TableEntryReference);
+            if (!SettingsManager.instance.settingsOverview.showTextHighlights)
+            {
+                speakerLabel.text = GetTextWithoutColors(speakerLabel);
+            }
         }
     }
 

@@ -131,9 +131,6 @@ public class GameplayTests
         // A click while the line still reveals only shows it whole.
         screen = game.Do("click");
         Assert.Contains("Line: Hallo und herzlich willkommen! Können Sie mich gut hören?", screen);
-        // A click on the pause button does not go on.
-        screen = game.Do("hover PauseButton (call)", "click");
-        Assert.Contains("Line: Hallo und herzlich willkommen!", screen);
         screen = game.Do("space");
         Assert.DoesNotContain("Line: Hallo", screen);
         Assert.Contains("LogText3: <color=#DB8D1A>Hallo und herzlich willkommen!", screen);
@@ -145,6 +142,9 @@ public class GameplayTests
         Assert.Contains("Line: Danke. Es hilft mir sehr, dass Sie das ernst nehmen.", screen);
         Assert.DoesNotContain("[Answer", screen);
         Assert.DoesNotContain("Disclaimer:", screen);
+        // A click with the pointer on the pause button does not go on.
+        screen = game.Do("hover PauseButton", "click");
+        Assert.Contains("Line: Danke. Es hilft mir sehr, dass Sie das ernst nehmen.", screen);
     }
 
     // Job 7
@@ -211,7 +211,17 @@ public class GameplayTests
     public void PauseStopsTimeKeepsTheAwaitedAnswerAndLeavesForTheMainMenu()
     {
         GameDriver game = new GameDriver();
-        game.Do("enter", "enter");
+        game.Do("enter", "enter", "wait 4");
+        // In the classroom, opening and closing pause by the button keeps the line.
+        const string classroomLine = "Line: Haben Sie kurz Zeit? In meiner Gruppe fragt mich eine Person immer wieder, woher ich <color=#2E86C1>wirklich</color> komme.";
+        for (int i = 0; i < 80 && !game.Do().Contains(classroomLine); i++)
+        {
+            game.Do("space");
+        }
+        game.Do("click PauseButton");
+        Assert.Equal("Resume", game.Selected);
+        Assert.Contains(classroomLine, game.Do("click PauseButton"));
+
         game.ConfirmUntilAnswers(80);
         string screen = game.Do("down", "esc");
         Assert.Equal("Resume", game.Selected);
@@ -228,7 +238,7 @@ public class GameplayTests
         Assert.Equal("Answer2", game.Selected);
         Assert.Equal(1f, Time.timeScale);
 
-        game.Do("click PauseButton (classroom)", "down", "down", "enter", "wait 4");
+        game.Do("click PauseButton", "down", "down", "enter", "wait 4");
         Assert.Equal("Start", game.Selected);
         // The left answers' timer does not run out under the menu.
         game.Do("wait 61");

@@ -40,11 +40,13 @@ public class SettingsAndSaveTests
     [Fact]
     public void SettingsFromPauseChangeLanguageResolutionToggleAndVolumeThenBackReturnsToPause()
     {
-        GameDriver game = new GameDriver();
-        game.Do("enter", "enter", "wait 4", "space");
+        // Text highlights off: the line and speaker shown in the new language stay without tags.
+        GameDriver game = new GameDriver(FolderWithSave(data => data.settingsOverview.showTextHighlights = false));
+        game.Do("enter", "enter", "wait 4", "space", "space", "space", "space", "space", "space", "space");
         string screen = game.Do("esc", "down", "enter", "right");
         Assert.Contains("[Language] Art/UI/flag_en", screen);
-        Assert.Contains("Line: Hello and welcome! Can you hear me well?", screen);
+        Assert.Contains("Line: Today's topic is diversity in the classroom.", screen);
+        Assert.Contains("Speaker: Prof. Berger", screen);
         Assert.Contains("[Resume] Resume", screen);
 
         game.Do("down", "right");
@@ -80,8 +82,12 @@ public class SettingsAndSaveTests
         Assert.DoesNotContain("White screen", screen);
 
         Assert.Contains("InfoText: ", game.Do("up", "up", "right", "enter"));
-        game.Do("esc");
+        // Selecting a tab shows its panel: Down from it reaches a shown entry.
+        Assert.Contains("[InfoDiversity] Wiederholen", game.Do("left", "down"));
+        game.Do("up", "right", "enter", "esc");
         Assert.Equal("Start", game.Selected);
+        // Reopened on the Scenarios tab, the scenario panel shows.
+        Assert.DoesNotContain("InfoText: ", game.Do("down", "enter"));
     }
 
     // Job 13
