@@ -82,6 +82,9 @@ public class SettingsAndSaveTests
         Assert.DoesNotContain("White screen", screen);
 
         Assert.Contains("InfoText: ", game.Do("up", "up", "right", "enter"));
+        // Up from the information page's back reaches its tab, not a hidden entry.
+        game.Do("down", "up");
+        Assert.Equal("InformationTab", game.Selected);
         // Selecting a tab shows its panel: Down from it reaches a shown entry.
         Assert.Contains("[InfoDiversity] Wiederholen", game.Do("left", "down"));
         game.Do("up", "right", "enter", "esc");
