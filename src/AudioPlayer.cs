@@ -84,8 +84,6 @@ public class AudioPlayer : MonoBehaviour
     public void DestroyAudioObjectAfterPlaying(string audioObjectNameToDestroy)
     {
         var foundAudioSource = FindAudioSourceBySoundName(audioObjectNameToDestroy);
-        // Reads gameObject before the null check below, so an unknown name fails here first.
-        var foundAudioSourcePlayingAudio = foundAudioSource.gameObject.GetComponent<PlayingAudio>();
 
         Debug.Log($"<color=magenta>Unregistering audio: </color>{foundAudioSource?.clip?.name}");
 
@@ -93,7 +91,9 @@ public class AudioPlayer : MonoBehaviour
         {
             Debug.LogError("Could not find audio source to unregister and destroy: " +
                            audioObjectNameToDestroy + "!");
+            return;
         }
+        var foundAudioSourcePlayingAudio = foundAudioSource.gameObject.GetComponent<PlayingAudio>();
 
         RemoveFromRegistry(foundAudioSource);
 
@@ -129,6 +129,8 @@ public class AudioPlayer : MonoBehaviour
     public void FadeIn(string audioSourceName, float fadeDuration)
     {
         var audioSource = FindAudioSourceBySoundName(audioSourceName);
+        if (!audioSource)
+            return;
 
         var targetVolume = audioSource.volume;
         audioSource.volume = 0;

@@ -45,6 +45,8 @@ public class DialogHandler : MonoBehaviour
     [SerializeField] private GameObject racismDisclaimer;
 
     private bool continueDialog;
+    // The routine a StartDialog call runs, so ForceFinishDialog can stop it.
+    private Coroutine dialogRoutine;
     
     public bool IsDialogActive { get; private set; }
 
@@ -101,7 +103,7 @@ public class DialogHandler : MonoBehaviour
         ShowDialogueBox();
 
         Debug.Log($"dialog data: {dialogToPlay.dialogTitle}");
-        StartCoroutine(StepThroughDialogue(dialogToPlay));
+        dialogRoutine = StartCoroutine(StepThroughDialogue(dialogToPlay));
     }
 
     /// <summary>
@@ -122,7 +124,7 @@ public class DialogHandler : MonoBehaviour
         currentDialogSprite = dialogSprite;
         ShowDialogueBox();
 
-        StartCoroutine(StepThroughDialogue(dialogText));
+        dialogRoutine = StartCoroutine(StepThroughDialogue(dialogText));
     }
 
     /// <summary>
@@ -193,12 +195,6 @@ public class DialogHandler : MonoBehaviour
         {
           
             dialogLogVersion.dialogNodeListForLog.Add(currentNode);
-            // The line logged is the previous node's, so history lags one node behind. The last
-            // line is never logged, because CloseDialogueBox clears line and speaker.
-            if (speaker != null && speaker != "" && line != null && line != "")
-            {
-                LogManager.Instance.AddNewLogEntry(dialogAssetHandler.npcDictionary[speaker].colorCode, line);
-            }
 
             speaker = currentNode.speaker;
             
@@ -308,6 +304,13 @@ public class DialogHandler : MonoBehaviour
                 UISoundManager.instance.PlayDialogNextNodeEffect();
                 currentNode = null;
             }
+
+            // A line is logged once the player goes on from it, the last one included, before
+            // CloseDialogueBox clears line and speaker.
+            if (speaker != null && speaker != "" && line != null && line != "")
+            {
+                LogManager.Instance.AddNewLogEntry(dialogAssetHandler.npcDictionary[speaker].colorCode, line);
+            }
         }
         
         CloseDialogueBox();
@@ -340,6 +343,10 @@ public class DialogHandler : MonoBehaviour
     /// </summary>
     public void ForceFinishDialog()
     {
+        if (dialogRoutine != null)
+        {
+            StopCoroutine(dialogRoutine);
+        }
         SetStateOfDialog(false);
         CloseDialogueBox();
         responseHandler.HideResponseBox();
@@ -376,6 +383,7 @@ public class DialogHandler : MonoBehaviour
         if (dialogIsOngoing)
         {
             InputManager.Instance.inputActions.Dialog.Enable();
+            TriggerOnDialogStartedEvent();
         }
         else
         {
@@ -451,6 +459,7 @@ public class DialogHandler : MonoBehaviour
     
     private void TriggerOnDialogStartedEvent()
     {
+        IsDialogActive = true;
     }
 
     private void TriggerOnDialogEndedEvent()

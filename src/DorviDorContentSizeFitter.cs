@@ -77,9 +77,13 @@ public class DorviDorContentSizeFitter : MonoBehaviour
             foreach (var rect in rectComponents)
             {
                 totalHeightToSet += rect.rect.height;
-                // Spacing is added after every item, including the last; e.g. 3 rects of 50 with
-                // spacing 10 and padding 5+5 give 190, not 180.
                 totalHeightToSet += verticalSpacing;
+            }
+            // Spacing only goes between items; e.g. 3 rects of 50 with spacing 10 and padding 5+5
+            // give 180.
+            if (rectComponents.Count > 0)
+            {
+                totalHeightToSet -= verticalSpacing;
             }
 
             selfRect.sizeDelta = new Vector2(selfRect.sizeDelta.x, totalHeightToSet);

@@ -21,6 +21,10 @@ public class InfoPanel : MonoBehaviour
         infoText.text = UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString(localizedText.StringReference.TableReference, localizedText.StringReference.TableEntryReference);
         textSizer.Refresh();
     }
+    private void OnDestroy()
+    {
+        UnityEngine.Localization.Settings.LocalizationSettings.SelectedLocaleChanged -= OnLocaleChanged;
+    }
     private void OnEnable()
     {
         // Re-measures on every enable, because the text may have changed while the panel was

@@ -113,7 +113,7 @@ public class PauseMenuManager : MonoBehaviour
 
         // Remember the selection only when a response is awaited; otherwise it is cleared so a
         // stale button is not reselected.
-        if (NavigationManager.instance.currentlySelectedButton != null && FindObjectOfType<DialogHandler>().bWaitingForResponse)
+        if (NavigationManager.instance.currentlySelectedButton != null && FindObjectOfType<DialogHandler>(true).bWaitingForResponse)
         {
             responseButton = NavigationManager.instance.currentlySelectedButton;
         }

@@ -95,10 +95,11 @@ public class ReplayScenarioSelection : MonoBehaviour
     }
     public void DeleteReplayButtons()
     {
-        // Destroy runs at the end of the frame, so the destroyed buttons are still found as
-        // children until then.
+        // Destroy runs at the end of the frame, so each button is first taken out of its section;
+        // otherwise it would still be found as a child until then.
         foreach (ReplayScenarioButton buttonToDelete in replayableScenariosList)
         {
+            buttonToDelete.transform.SetParent(null);
             Destroy(buttonToDelete.gameObject);
         }
         // The per-type lists are not cleared here, so they keep references to destroyed buttons.
@@ -116,15 +117,13 @@ public class ReplayScenarioSelection : MonoBehaviour
         familyScenariosCSF.ResetRectComponentsList();
         familyScenariosCSF.AddRectToList(familyScenariosCSF.transform.GetChild(0).GetComponent<RectTransform>());
         familyScenariosCSF.CalculateSize();
-        // This runs before the deferred destroys finish, so the links may still include the old
-        // buttons until the next rebuild.
         SetUpButtonNavigation();
     }
     void AddButtonToContentSizeFitter(ReplayScenarioButton replayButton, DorviDorContentSizeFitter contentSizeFitter)
     {
         // Parenting must come before measuring, or the size fitter would measure a button that
-        // sits outside the section.
-        replayButton.transform.SetParent(contentSizeFitter.gameObject.transform);
+        // sits outside the section. The button keeps its own local scale and position.
+        replayButton.transform.SetParent(contentSizeFitter.gameObject.transform, false);
         contentSizeFitter.AddRectToList(replayButton.thisRect);
         contentSizeFitter.CalculateSize();
     }

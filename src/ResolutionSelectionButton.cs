@@ -25,11 +25,15 @@ public class ResolutionSelectionButton : SelectionButton
         SetIndexOfSelectedResolution(i);
     }
     /// <summary>
-    /// The resolution is applied before the index is stored; an index outside the options throws on
-    /// the label line.
+    /// The resolution is applied before the index is stored; with no options nothing changes, and
+    /// an index outside them throws on the label line.
     /// </summary>
     public void SetIndexOfSelectedResolution(int i)
     {
+        if (availableOptions.Count == 0)
+        {
+            return;
+        }
         ResolutionSelected(i);
         indexOfSelectedOption = i;
         Debug.Log("index: " + i);

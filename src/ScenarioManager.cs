@@ -422,6 +422,8 @@ public class ScenarioManager : MonoBehaviour, IDataPersistence
         //stop scenario music
         audioPlayer.StopVideoCallMusic();
         audioPlayer.StopVideoCallAmbience();
+        audioPlayer.StopScenarioMusic();
+        audioPlayer.StopScenarioAmbience();
 
         InputManager.Instance.inputActions.Dialog.Disable();
         InputManager.Instance.inputActions.UI.Disable();

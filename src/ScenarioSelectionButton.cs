@@ -9,8 +9,7 @@ public class ScenarioSelectionButton : BaseButtonLogic
 
     public override void SubmitButton(bool supressAudio = false)
     {
-        // The supressAudio argument is not passed on, so the base always runs with its default.
-        base.SubmitButton();
+        base.SubmitButton(supressAudio);
         scenarioManager.PickScenarioByType(scenarioType);
     }
 }

@@ -36,7 +36,7 @@ public class SelectionButton : BaseButtonLogic
     }
     public override void SelectButton(bool supressAudio =false,bool selectedWithMouse= false)
     {
-        base.SelectButton(supressAudio,false);
+        base.SelectButton(supressAudio,selectedWithMouse);
     }
 
     public string GetSelectedOption()

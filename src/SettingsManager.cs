@@ -123,7 +123,7 @@ public class SettingsManager : MonoBehaviour, IDataPersistence
                 }
             }
         }
-        // With no supported resolutions, index 0 has no option, and selecting it throws.
+        // With no supported resolutions, index 0 has no option, and selecting it changes nothing.
         if (currentResolutionIndex == -1)
         {
             Debug.Log("current resolution not supported");
@@ -276,7 +276,10 @@ public class SettingsManager : MonoBehaviour, IDataPersistence
         data.settingsOverview.showTextHighlights = settingsOverview.showTextHighlights;
         // Language and resolution come from the buttons, not the settings object, so they save
         // what is shown on screen.
-        data.settingsOverview.resolution = switchResolutionButton.GetSelectedOption();
+        if (switchResolutionButton.availableOptions.Count > 0)
+        {
+            data.settingsOverview.resolution = switchResolutionButton.GetSelectedOption();
+        }
         data.settingsOverview.selectedLanguage = switchLanguageButton.GetSelectedOption();
         data.settingsOverview.isFullScreen = settingsOverview.isFullScreen;
         data.settingsOverview.masterVolume = settingsOverview.masterVolume;

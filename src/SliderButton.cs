@@ -70,7 +70,7 @@ public class SliderButton : BaseButtonLogic
         if (isSelected == false)
         {
             isSelected = true;
-            base.SelectButton(supressAudio, false);
+            base.SelectButton(supressAudio, selectedWithMouse);
             InputManager.Instance.inputActions.UI.Left.started += StartDecreasingSliderValue;
             InputManager.Instance.inputActions.UI.Left.canceled += StopDecreasingSliderValue;
             InputManager.Instance.inputActions.UI.Right.canceled += StopIncreasingSliderValue;

@@ -112,7 +112,7 @@ public class VolumeManager : MonoBehaviour
     
     private System.Collections.IEnumerator FadeMasterRoutine(float startVolume, float targetVolume, float fadeDuration)
     {
-        yield return StartCoroutine(FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolMasterParameterName));
+        yield return FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolMasterParameterName);
 
         // Cleared here so FadeMasterTo only stops a routine that is still running.
         fadingInternalMaster = null;
@@ -140,7 +140,7 @@ public class VolumeManager : MonoBehaviour
 
     private System.Collections.IEnumerator FadeMusicTracksRoutine(float startVolume, float targetVolume, float fadeDuration)
     {
-        yield return StartCoroutine(FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolMusicTracksParameterName));
+        yield return FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolMusicTracksParameterName);
         
         fadingInternalMusicTracks = null;
     }
@@ -167,7 +167,7 @@ public class VolumeManager : MonoBehaviour
     
     private System.Collections.IEnumerator FadeWorldSFXRoutine(float startVolume, float targetVolume, float fadeDuration)
     {
-        yield return StartCoroutine(FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolWorldSFXParameterName));
+        yield return FadeToVolume(startVolume, targetVolume, fadeDuration, internalVolWorldSFXParameterName);
         
         fadingInternalWorldSfx = null;
     }

@@ -134,6 +134,12 @@ public class GameplayTests
         screen = game.Do("space");
         Assert.DoesNotContain("Line: Hallo", screen);
         Assert.Contains("LogText3: <color=#DB8D1A>Hallo und herzlich willkommen!", screen);
+        // The last line of a dialog is logged once it ends.
+        for (int i = 0; i < 10 && !screen.Contains("Line: Heute"); i++)
+        {
+            screen = game.Do("space");
+        }
+        Assert.Contains("LogText3: <color=#DB8D1A>Vor jeder Situation", screen);
 
         game.ConfirmUntilAnswers(80);
         screen = game.Do("wait 0.1");
@@ -238,7 +244,10 @@ public class GameplayTests
         Assert.Equal("Answer2", game.Selected);
         Assert.Equal(1f, Time.timeScale);
 
-        game.Do("click PauseButton", "down", "down", "enter", "wait 4");
+        // The classroom's music fades out with the call's, from the press on.
+        screen = game.Do("click PauseButton", "down", "down", "enter", "wait 2.3");
+        Assert.Contains("Playing: Main menu music\n", screen.Replace("\r", ""));
+        game.Do("wait 1.7");
         Assert.Equal("Start", game.Selected);
         // The left answers' timer does not run out under the menu.
         game.Do("wait 61");

@@ -174,6 +174,11 @@ public class SettingsAndSaveTests
         string screen = game.Do("wait 3");
         Assert.Contains("Background: " + family.backgroundSprite.name, screen);
         Assert.Contains("Line: Könnte ich", screen);
+        // A force-finished dialog leaves the next one to itself.
+        game.Scene.Dialog.ForceFinishDialog();
+        game.Scene.Dialog.StartDialog(family.introductionDialog);
+        screen = game.Do("wait 3", "space", "wait 3");
+        Assert.Contains("Line: Eine studierende Person möchte mit Ihnen", screen);
 
         Assert.Equal(2, game.Scene.DialogAssets.GetListOfAllNPCs().Count);
 
@@ -243,6 +248,11 @@ public class SettingsAndSaveTests
         Assert.InRange(Mixer(game, "internalvol_musictracks"), -5.9f, -0.1f);
         game.Do("wait 1");
         Assert.InRange(Mixer(game, "internalvol_musictracks"), -6.3f, -6f);
+        // A new fade stops the running one.
+        volume.FadeMusicTracksTo(0.1f, 2);
+        volume.FadeMusicTracksTo(1, 0.5f);
+        game.Do("wait 2.5");
+        Assert.Equal(0f, Mixer(game, "internalvol_musictracks"), 1);
     }
 
     // Rules
